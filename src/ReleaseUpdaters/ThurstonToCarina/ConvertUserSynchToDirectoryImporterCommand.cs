@@ -1087,4 +1087,33 @@ namespace TrackIt.Deployment.Component.ReleaseUpdaters.ThurstonToCarina
             FieldList = new Dictionary<string, ImportField>();
         }
     }
+
+    public class ImportField
+    {
+        public string FieldName { get; set; }
+        public string ExternalName { get; set; }
+        public string ExternalNameFallback { get; set; }
+        public string ColumnName { get; set; }
+        public string IsMappingEnabled { get; set; }
+        public string IsKeyField { get; set; }
+        public string IsVisible { get; set; }
+        public string UseOnCreation { get; set; }
+        public string MetadataId { get; set; }
+    }
+
+    public class ImportItem
+    {
+        public string ObjectClass { get; set; }
+        public string Path { get; set; }
+        public string Name { get; set; }
+        public string ItemType { get; set; }
+        public string LicenseAllocation { get; set; }
+    }
+
+    public class ImportSchedule
+    {
+        public string Type { get; set; }
+        public string Interval { get; set; }
+        public string Time { get; set; }
+    }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Text.RegularExpressions;
 using Microsoft.Win32;
 using TrackIt.Deployment.Common;
+using TrackIt.Deployment.Component.ReleaseUpdaters.ZeusToHercules;
 using TrackIt.Deployment.Component.UtilityUpdateCommands;
 using TrackIt.Utility.Common;
 
@@ -131,12 +132,12 @@ namespace TrackIt.Deployment.Component.ReleaseUpdaters.ThurstonToCarina
             // The same key move is queued once for the server and once for the console. Each
             // component carries its own copy of the registry data, and each move runs at commit,
             // after the file changes prepared above.
-            ComponentUpdateCommands.Add(new MoveTrackIt80RegistryKeyCommand(DeployableComponent.Server, UpdateExecutionContext.CommitUpdate, Registry.LocalMachine, @"Software\Quariza Software\Track-It!\8.0",
+            ComponentUpdateCommands.Add(new MoveTrackIt10RegistryKeyCommand(DeployableComponent.Server, UpdateExecutionContext.CommitUpdate, Registry.LocalMachine, @"Software\Quariza Software\Track-It!\8.0",
                                           Registry.LocalMachine, @"Software\Quariza Software\Track-It!"));
 
             // Source and destination are both HKLM; only the version subkey level is removed. Keep
             // this step identical to the server step above.
-            ComponentUpdateCommands.Add(new MoveTrackIt80RegistryKeyCommand(DeployableComponent.Console, UpdateExecutionContext.CommitUpdate, Registry.LocalMachine, @"Software\Quariza Software\Track-It!\8.0",
+            ComponentUpdateCommands.Add(new MoveTrackIt10RegistryKeyCommand(DeployableComponent.Console, UpdateExecutionContext.CommitUpdate, Registry.LocalMachine, @"Software\Quariza Software\Track-It!\8.0",
                               Registry.LocalMachine, @"Software\Quariza Software\Track-It!"));
 
             // The value is the full path of the deployment's common files folder, taken at the
