@@ -62,10 +62,8 @@ namespace TrackIt.Deployment.Component
         {
             get
             {
-                // This names the folder from DeployableComponent.SystemRoot, not from the
-                // instance's component, so the path can differ from GetComponentBackupRoot. Backup
-                // and Restore both use GetComponentBackupRoot.
-                string componentDirectoryName = Enum.GetName(typeof(DeployableComponent), DeployableComponent.SystemRoot);
+                // Named after the instance's component, the same folder as GetComponentBackupRoot.
+                string componentDirectoryName = Enum.GetName(typeof(DeployableComponent), DeployableComponent);
                 string path = Path.Combine(BackupSet.ComponentsDirectory.FullName, componentDirectoryName);
                 var backupRoot = new DirectoryInfo(path);
                 return backupRoot;

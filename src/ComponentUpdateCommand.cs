@@ -82,11 +82,8 @@ namespace TrackIt.Deployment.Component
             {
                 try
                 {
-                    // ExecuteCore's return value is ignored. Only an exception marks the command
-                    // as failed, so returning false alone has no effect.
-                    ExecuteCore(deploymentValues, releaseUpdateContext, executionDirectory);
-
-                    wasSuccessful = true;
+                    // An exception or a false result marks the command as failed.
+                    wasSuccessful = ExecuteCore(deploymentValues, releaseUpdateContext, executionDirectory);
                 }
                 catch (Exception ex)
                 {

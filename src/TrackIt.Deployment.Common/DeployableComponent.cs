@@ -16,7 +16,6 @@ namespace TrackIt.Deployment.Common
         TrackItTechnicianWeb,
         Main,
         DatabaseWork,
-        ComponentsPackage,
-        SystemRoot
+        ComponentsPackage
     }
 }
