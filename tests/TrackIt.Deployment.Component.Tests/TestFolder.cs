@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -68,6 +69,40 @@ namespace TrackIt.Deployment.Component.Tests
             Write(@"catalog\InstallSequence.txt",
                 string.Join("\n", new[] { DeploymentValues.NotInstalledVersionNumber + "=NotInstalled" }.Concat(releases)) + "\n");
             return new DeploymentCatalog(Dir("catalog"));
+        }
+
+        /// <summary>
+        /// Writes an installed file both under SystemRoot ("root") and among the files that the
+        /// catalog's step folder (such as "NotInstalledToAquila") ships for the component, so that
+        /// the component's manifest lists it.
+        /// </summary>
+        public void Install(string stepFolder, DeployableComponent component, string relativePath, string text)
+        {
+            Write(Path.Combine("root", relativePath), text);
+            Write(Path.Combine("catalog", stepFolder, component.ToString(), relativePath), text);
+        }
+
+        /// <summary>
+        /// Runs the release step from the component's recorded version to the next release as an
+        /// installer does: in a fresh working folder holding a copy of the component's installed
+        /// files, in the Install context from the not-installed state and in Update otherwise.
+        /// </summary>
+        public bool Update(DeploymentValues values, DeploymentCatalog catalog, DeployableComponent component)
+        {
+            string fromVersionNumber = values.GetComponentVersionNumber(component);
+            LinkedListNode<ProductVersionInfo> from = catalog.InstallSequence.First;
+            while (from.Value.VersionNameString != fromVersionNumber)
+            {
+                from = from.Next;
+            }
+
+            DirectoryInfo workingDirectory = Dir("work-" + Guid.NewGuid().ToString("N"));
+            ComponentManifest.Build(catalog, from.Value, component).CopyFiles(values.SystemRoot, workingDirectory);
+            ReleaseUpdateContext context = fromVersionNumber == DeploymentValues.NotInstalledVersionNumber
+                ? ReleaseUpdateContext.Install
+                : ReleaseUpdateContext.Update;
+
+            return ReleaseUpdater.Create(values, catalog, from.Value, from.Next.Value, component, context).Update(workingDirectory);
         }
 
         public void Dispose()
