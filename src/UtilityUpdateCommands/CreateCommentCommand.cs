@@ -53,12 +53,12 @@ namespace TrackIt.Deployment.Component.UtilityUpdateCommands
             ReleaseUpdateContext releaseUpdateContext,
             DirectoryInfo executionDirectory)
         {
-            // The comment text is passed through as the inserted content, and its position
+            // The text goes in as a comment fragment, so a comment node is inserted; its position
             // relative to the node is set by _insertPositon.
             XmlUtility.InsertChild(
                 GetFile(executionDirectory),
                 _xPathToInsertPosition,
-                _commentInnerText,
+                "<!--" + _commentInnerText + "-->",
                 _insertPositon);
 
             return true;
