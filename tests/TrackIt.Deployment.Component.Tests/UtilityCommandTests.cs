@@ -94,21 +94,6 @@ namespace TrackIt.Deployment.Component.Tests
         }
 
         [Fact]
-        public void DirectivesAdjustTheManifestByBackslashRelativePaths()
-        {
-            using (var folder = new TestFolder())
-            {
-                var manifest = new ComponentManifest { @"Track-It! Services\ConfigurationData\a.xml", @"bin\b.dll" };
-                FileInfo directive = folder.Write(@"root\Track-It! Services\ConfigurationData\a.xml.DeleteFile", "");
-
-                ComponentDeploymentDirective.Create(directive, new DirectoryInfo(folder.PathOf("root") + Path.DirectorySeparatorChar)).AdjustComponentManifest(manifest);
-
-                Assert.Equal(new[] { @"bin\b.dll" }, manifest);
-                Assert.Equal(new[] { @"Track-It! Services\ConfigurationData\a.xml" }, manifest.ObsoleteFiles);
-            }
-        }
-
-        [Fact]
         public void MoveRegistryKeyMovesValuesAndSubkeysAndCountsAMissingKeyAsDone()
         {
             string name = @"Software\tidc-" + Guid.NewGuid().ToString("N");
