@@ -1,3 +1,5 @@
+// ITMAGenerateInitialMacAuditPackage below is a plain stand-in: a real Mac installer package
+// can't be built here (see README, Stand-ins).
 using System;
 using System.IO;
 using System.IO.Compression;
