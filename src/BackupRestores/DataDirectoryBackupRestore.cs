@@ -170,16 +170,6 @@ namespace TrackIt.Deployment.Component.BackupRestores
                 this.FilePattern,
                 cleanDeployDirectory));
 
-            // Cleaning happens before the check that a backup exists. With cleanDeployDirectory
-            // set and no backup folder, the live folder is left empty.
-            if (Directory.Exists(this.DeployDirectory.FullName))
-            {
-                if (cleanDeployDirectory)
-                {
-                    FileSystemUtility.CleanDirectory(this.DeployDirectory);
-                }
-            }
-
             if (Directory.Exists(this.BackupDirectory.FullName))
             {
                 if (!Directory.Exists(this.DeployDirectory.FullName))
@@ -195,6 +185,11 @@ namespace TrackIt.Deployment.Component.BackupRestores
                 //
                 if (FileSystemUtility.DoesDirectoryContainPath(this.SystemRoot, this.DeployDirectory))
                 {
+                    if (cleanDeployDirectory)
+                    {
+                        FileSystemUtility.CleanDirectory(this.DeployDirectory);
+                    }
+
                     FileSystemUtility.CopyDirectory(this.BackupDirectory,
                         this.DeployDirectory,
                         true,

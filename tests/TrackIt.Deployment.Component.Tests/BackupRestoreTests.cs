@@ -70,14 +70,19 @@ namespace TrackIt.Deployment.Component.Tests
         }
 
         [Fact]
-        public void ExcludeAttachmentsLeavesOutFileStorage()
+        public void ExcludeAttachmentsLeavesOutFileStorageAndItsRestoreKeepsTheLiveFiles()
         {
             using (var folder = new TestFolder())
             {
-                Backup(folder, Install(folder), folder.Catalog("1=Aquila"), ServerBackupOption.ExcludeAttachments);
+                DeploymentCatalog catalog = folder.Catalog("1=Aquila");
+                ComponentBackupRestore backupRestore = Backup(folder, Install(folder), catalog, ServerBackupOption.ExcludeAttachments);
 
                 Assert.True(folder.Exists(BackupRoot + @"AuditData\a.aud"));
                 Assert.False(folder.Exists(BackupRoot + "FileStorageData"));
+
+                backupRestore.Restore(catalog);
+
+                Assert.Equal(Attachment, folder.Read(Attachment));
             }
         }
 
@@ -94,8 +99,10 @@ namespace TrackIt.Deployment.Component.Tests
                 Assert.False(folder.Exists(BackupRoot + "UserProfiles"));
 
                 DeploymentValues moved = Install(folder, auditDataDirectory: @"elsewhere\AuditData");
+                folder.Write(@"elsewhere\AuditData\b.aud", "kept");
                 ComponentBackupRestore backupRestore = new ComponentBackupRestoreFactory().Create(moved, DeployableComponent.Server, new BackupSet(folder.Dir("set")));
                 Assert.Throws<InvalidOperationException>(() => backupRestore.Restore(catalog));
+                Assert.Equal("kept", folder.Read(@"elsewhere\AuditData\b.aud"));
             }
         }
     }
