@@ -115,9 +115,9 @@ namespace TrackIt.Deployment.Component
 
             foreach (string file in this)
             {
-                // This is a plain prefix test, so "bin" also matches "binaries\x.dll". The
-                // comparison ignores case.
-                bool directoryMatch = file.ToLower().StartsWith(directory.ToLower());
+                // Only files inside the directory match, so "bin" does not match "binaries\x.dll".
+                // The comparison ignores case.
+                bool directoryMatch = file.ToLower().StartsWith(directory.ToLower() + "\\");
                 if (directoryMatch)
                 {
                     removeCandidates.Add(file);

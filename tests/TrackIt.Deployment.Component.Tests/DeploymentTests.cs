@@ -17,6 +17,7 @@ namespace TrackIt.Deployment.Component.Tests
                 folder.Write(@"catalog\NotInstalledToPyxis\Web\bin\Old.dll", "old");
                 folder.Write(@"catalog\NotInstalledToPyxis\Web\bin\Moved.dll", "moved");
                 folder.Write(@"catalog\NotInstalledToPyxis\Web\Help\a.htm", "help");
+                folder.Write(@"catalog\NotInstalledToPyxis\Web\Helpers.htm", "helpers");
                 folder.Write(@"catalog\NotInstalledToPyxis\Web\web.config.template", "${ShareName}");
                 folder.Write(@"catalog\PyxisToPhoenix\Web\bin\Old.dll.DeleteFile", "");
                 folder.Write(@"catalog\PyxisToPhoenix\Web\bin\Moved.dll.MoveFile", @"Destination=lib\Moved.dll");
@@ -25,8 +26,8 @@ namespace TrackIt.Deployment.Component.Tests
                 ComponentManifest atPyxis = ComponentManifest.Build(catalog, "1", DeployableComponent.Web);
                 ComponentManifest atCygnus = ComponentManifest.Build(catalog, "3", DeployableComponent.Web);
 
-                Assert.Equal(new[] { @"bin\Moved.dll", @"bin\Old.dll", @"Help\a.htm", "web.config" }, atPyxis.OrderBy(file => file));
-                Assert.Equal(new[] { @"lib\Moved.dll", "web.config" }, atCygnus.OrderBy(file => file));
+                Assert.Equal(new[] { @"bin\Moved.dll", @"bin\Old.dll", @"Help\a.htm", "Helpers.htm", "web.config" }, atPyxis.OrderBy(file => file));
+                Assert.Equal(new[] { "Helpers.htm", @"lib\Moved.dll", "web.config" }, atCygnus.OrderBy(file => file));
                 Assert.Equal(new[] { @"bin\Moved.dll", @"bin\Old.dll", @"Help\a.htm" }, atCygnus.ObsoleteFiles.OrderBy(file => file));
                 Assert.Equal(new[] { "Help" }, atCygnus.ObsoleteDirectories);
             }
