@@ -208,7 +208,7 @@ namespace TrackIt.Deployment.Common
         {
             foreach (FileInfo file in files.Where(file => file.Exists))
             {
-                foreach (KeyValuePair<string, string> property in deploymentProperties)
+                foreach (KeyValuePair<string, string> property in deploymentProperties.OrderByDescending(property => (property.Value ?? string.Empty).Length))
                 {
                     string currentValue = GetValue(property.Key);
                     if (ValueUtility.IsNotEmptyOrNullString(property.Value) && property.Value != currentValue)

@@ -93,10 +93,10 @@ namespace TrackIt.Deployment.Component.Tests
         {
             using (var folder = new TestFolder())
             {
-                DeploymentValues values = folder.Values("ServerHostName=host", "ShareName=share", "CommonFilesFolder=common", "WebVersionNumber=1");
+                DeploymentValues values = folder.Values("ServerHostName=helpdesk01", "WebUrl=http://helpdesk01/tiweb", "ShareName=share", "CommonFilesFolder=common", "WebVersionNumber=1");
                 DeploymentCatalog catalog = folder.Catalog("1=Pyxis");
                 string oldRoot = values.SystemRoot.FullName;
-                folder.Install("NotInstalledToPyxis", DeployableComponent.Web, "web.config", "<root>" + oldRoot + "</root>");
+                folder.Install("NotInstalledToPyxis", DeployableComponent.Web, "web.config", "<root>" + oldRoot + "</root><url>http://helpdesk01/tiweb</url>");
                 File.Copy(folder.PathOf("values.properties"), Path.Combine(folder.Dir("set").FullName, BackupSet.ValuesFileName));
 
                 var backupSet = new BackupSet(folder.Dir("set"));
@@ -105,11 +105,11 @@ namespace TrackIt.Deployment.Component.Tests
                 backupRestore.Backup(new ComponentBackupOptions(), catalog);
                 Assert.True(folder.Exists(@"set\Components\Web\web.config"));
 
-                folder.Write("values.properties", "SystemRoot=" + folder.PathOf("moved") + "\nServerHostName=host\nShareName=share\nCommonFilesFolder=common\nWebVersionNumber=1\n");
+                folder.Write("values.properties", "SystemRoot=" + folder.PathOf("moved") + "\nServerHostName=helpdesk02\nWebUrl=https://hd02/web\nShareName=share\nCommonFilesFolder=common\nWebVersionNumber=1\n");
                 values.Refresh();
                 backupRestore.Restore(catalog);
 
-                Assert.Equal("<root>" + folder.PathOf("moved") + "</root>", folder.Read(@"moved\web.config"));
+                Assert.Equal("<root>" + folder.PathOf("moved") + "</root><url>https://hd02/web</url>", folder.Read(@"moved\web.config"));
             }
         }
     }
