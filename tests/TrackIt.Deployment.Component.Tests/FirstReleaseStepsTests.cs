@@ -91,6 +91,7 @@ namespace TrackIt.Deployment.Component.Tests
         public void ThurstonToCarinaFixesXmlCaseBeforeItsEditsAndMovesTheServerRegistryKey()
         {
             const string dataAccess = @"Track-It! Services\ConfigurationData\Quariza.TrackIt.Core.DataAccess.xml";
+            const string addIn = @"Track-It! Services\ConfigurationData\Quariza.TrackIt.Application.AddIn.xml";
             const string translatKey = "Note: The results of this audit will not be available for viewing until a technician performs an audit merge.";
             using (var folder = new TestFolder())
             {
@@ -100,6 +101,10 @@ namespace TrackIt.Deployment.Component.Tests
                     DeploymentCatalog catalog = folder.Catalog("1=Thurston", "2=Carina");
                     folder.Install("NotInstalledToThurston", DeployableComponent.Server, dataAccess,
                         "<Configuration><RampComponent><Section name=\"dbSessionPools\"><System connectionPoolCapacity=\"4\" /></Section></RampComponent></Configuration>");
+                    folder.Install("NotInstalledToThurston", DeployableComponent.Server, addIn,
+                        "<configuration><addIns name=\"Quariza.TrackIt.Application.AddIn\"><section name=\"Inventory\" /><section name=\"Administration\">" +
+                        "<EvaluationGuideAndKeyFeaturesURL /><AdminGuideURL /><WhatsNewURL /><MySupportCenterURL /></section><section name=\"Dashboard\">" +
+                        "<section name=\"HomePage\"><TopHomePageChartSQL /><BottomHomePageChartSQL /></section></section></addIns></configuration>");
                     folder.Install("NotInstalledToThurston", DeployableComponent.Server, @"Track-It! Server\trackit.ddf", "[TASKS]\nSTATUS=Char,True,,,\n");
                     folder.Install("NotInstalledToThurston", DeployableComponent.Server, @"Track-It! Server\translat.txt", "English\tde-DE\n" + translatKey + "\t\"Hinweis\"\n");
                     using (RegistryKey oldKey = Registry.LocalMachine.CreateSubKey(OldKey))
@@ -111,6 +116,8 @@ namespace TrackIt.Deployment.Component.Tests
 
                     XElement system = XDocument.Load(folder.PathOf(Path.Combine("root", dataAccess))).XPathSelectElement("/configuration/rampComponent/section[@name='dbSessionPools']/System");
                     Assert.Equal("10", system.Attribute("connectionPoolCapacity").Value);
+                    Assert.Contains("?product=2&content=Documentation&version=9&",
+                        XDocument.Load(folder.PathOf(Path.Combine("root", addIn))).XPathSelectElement("//EvaluationGuideAndKeyFeaturesURL").Value);
                     Assert.Contains("STATUS=DDFIndex,False,,,0", File.ReadAllLines(folder.PathOf(@"root\Track-It! Server\trackit.ddf")));
                     Assert.Contains(translatKey + "\tHinweis", File.ReadAllLines(folder.PathOf(@"root\Track-It! Server\translat.txt")));
                     Assert.Null(Registry.LocalMachine.OpenSubKey(OldKey));

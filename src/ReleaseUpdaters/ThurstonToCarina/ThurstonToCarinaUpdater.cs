@@ -205,10 +205,9 @@ namespace TrackIt.Deployment.Component.ReleaseUpdaters.ThurstonToCarina
                                                                         originalCall,
                                                                         RegexOptions.IgnoreCase));
 
-            // The ampersands are stored already entity-encoded, and the {0} placeholder is left
-            // unformatted on purpose. The same text is written to all four URL elements below, so
-            // a change here affects all of them.
-            string guideUrl = "http://www.vendor.example/support/updates.asp?product=2&amp;content=Documentation&amp;version=9&amp;Offering=2&amp;Lang={0}";
+            // The {0} placeholder is left unformatted on purpose. The same text is written to all
+            // four URL elements below, so a change here affects all of them.
+            string guideUrl = "http://www.vendor.example/support/updates.asp?product=2&content=Documentation&version=9&Offering=2&Lang={0}";
 
             ComponentUpdateCommands.Add(new UpdateElementTextCommand(DeployableComponent.Server, UpdateExecutionContext.PrepareUpdate,
                                                @"Track-It! Services\ConfigurationData\Quariza.TrackIt.Application.AddIn.xml",
