@@ -59,6 +59,36 @@ namespace TrackIt.Deployment.Component.Tests
         }
 
         [Fact]
+        public void ThurstonToCarinaConvertsUserSyncIntoAnImporterFileWithAReadableSchedule()
+        {
+            const string oldConfig = @"Track-It! Server\User Synch\Config\";
+            const string newConfig = @"Track-It! Services\ConfigurationData\Quariza.TrackIt.Core.DirectoryImporter";
+            using (var folder = new TestFolder())
+            {
+                DeploymentValues values = folder.Values("ComponentsPackageVersionNumber=1", "CommonFilesFolder=" + folder.PathOf("common"));
+                DeploymentCatalog catalog = folder.Catalog("1=Thurston", "2=Carina");
+                folder.Install("NotInstalledToThurston", DeployableComponent.ComponentsPackage, oldConfig + "UserSync.config",
+                    "<usersync><table /><UserObject><name>Staff</name><class>Group</class><adspath>LDAP://cn=Staff</adspath><usertype>User</usertype></UserObject></usersync>");
+                folder.Install("NotInstalledToThurston", DeployableComponent.ComponentsPackage, oldConfig + "UserSync.map",
+                    "<usersync><directory active=\"yes\" type=\"ads\" bindString=\"LDAP://dc=example\"><table><field name=\"phone\" extname=\"telephoneNumber\" /></table></directory></usersync>");
+                folder.Install("NotInstalledToThurston", DeployableComponent.ComponentsPackage, newConfig + ".DEFAULT.xml",
+                    "<configuration><rampComponent><section name=\"Mapping\"><section name=\"ActiveDirectory\">" +
+                    "<section name=\"UserFields\"><phone columnName=\"phone\" /></section><section name=\"TechnicianFields\" /></section></section></rampComponent></configuration>");
+                folder.Install("NotInstalledToThurston", DeployableComponent.ComponentsPackage, newConfig + ".xml", "<configuration />");
+
+                Assert.True(folder.Update(values, catalog, DeployableComponent.ComponentsPackage));
+
+                XDocument importer = XDocument.Load(folder.PathOf(Path.Combine("root", newConfig + ".xml")));
+                Assert.Equal("telephoneNumber", importer.XPathSelectElement("//phone").Attribute("externalName").Value);
+                // The Aquila-to-Pyxis step reads the schedule with these conversions.
+                XElement monitoring = importer.XPathSelectElement("/configuration/rampComponent/section[@name='Monitoring']");
+                Assert.Equal("None", monitoring.Element("scheduleType").Value);
+                Assert.Equal(TimeSpan.FromDays(1), TimeSpan.FromMinutes(Convert.ToInt32(monitoring.Element("interval").Value)));
+                TimeSpan.Parse(monitoring.Element("time").Value);
+            }
+        }
+
+        [Fact]
         public void PyxisToPhoenixRemovesTheBomCacheSettingsOfTheAdministrationAddIn()
         {
             using (var folder = new TestFolder())

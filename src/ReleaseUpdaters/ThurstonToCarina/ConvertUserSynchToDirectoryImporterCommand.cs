@@ -42,7 +42,7 @@ namespace TrackIt.Deployment.Component.ReleaseUpdaters.ThurstonToCarina
 
         private const string ImportTypeDaily = "Daily";
         private const string ImportTypeInterval = "Interval";
-        private const string ImportTypeDisabled = "None";
+        internal const string ImportTypeDisabled = "None";
 
         private const string DescriptionAttributeName = "description";
 
@@ -54,7 +54,7 @@ namespace TrackIt.Deployment.Component.ReleaseUpdaters.ThurstonToCarina
         private const string LicenseAllocationNamed = "Named";
         private const string LicenseAllocationConcurrent = "Concurrent";
 
-        private const int DefaultScheduleInterval = 24 * 60;
+        internal const int DefaultScheduleInterval = 24 * 60;
         private const string ScheduleTypeDescription = "When to run import. Possible values: None/Daily/Interval";
         private const string IntervalDescription = "Time interval between import invocations";
         private const string TimeDescription = "Time to start Import. Military time, no am/pm suffix";
@@ -1110,10 +1110,14 @@ namespace TrackIt.Deployment.Component.ReleaseUpdaters.ThurstonToCarina
         public string LicenseAllocation { get; set; }
     }
 
+    /// <summary>
+    /// Scheduled imports start switched off, with an interval of one day in minutes and a start
+    /// time in HH:MM form.
+    /// </summary>
     public class ImportSchedule
     {
-        public string Type { get; set; }
-        public string Interval { get; set; }
-        public string Time { get; set; }
+        public string Type { get; set; } = ConvertUserSynchToDirectoryImporterCommand.ImportTypeDisabled;
+        public string Interval { get; set; } = ConvertUserSynchToDirectoryImporterCommand.DefaultScheduleInterval.ToString();
+        public string Time { get; set; } = "00:00";
     }
 }
