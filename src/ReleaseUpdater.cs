@@ -145,8 +145,8 @@ namespace TrackIt.Deployment.Component
         }
 
         /// <summary>
-        /// Calls PrepareUpdate then CommitUpdate. Increments the component version number
-        /// if PrepareUpdate and CommitUpdate succeed.
+        /// Calls PrepareUpdate then, if it succeeded, CommitUpdate. Increments the component
+        /// version number if PrepareUpdate and CommitUpdate succeed.
         /// </summary>
         /// <param name="workingDirectory">
         /// The directory to use to store temporary files as the update process runs.
@@ -157,10 +157,10 @@ namespace TrackIt.Deployment.Component
         {
             Log.Info("Begin Update. ReleaseUpdater=" + this.GetType().FullName);
 
-            // Commit runs even when prepare failed; its flag is passed along but does not stop the
-            // copy. Only the combined result decides the version increment.
+            // Commit runs only when prepare succeeded, so a failed prepare leaves the install
+            // root as it was.
             bool prepareUpdateWasSuccessful = PrepareUpdate(workingDirectory);
-            bool commitUpdateWasSuccessful = CommitUpdate(workingDirectory, prepareUpdateWasSuccessful);
+            bool commitUpdateWasSuccessful = prepareUpdateWasSuccessful && CommitUpdate(workingDirectory, prepareUpdateWasSuccessful);
             bool updateWasSuccessful = 
                 prepareUpdateWasSuccessful && commitUpdateWasSuccessful;
 

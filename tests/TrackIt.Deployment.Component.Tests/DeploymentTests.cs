@@ -55,16 +55,18 @@ namespace TrackIt.Deployment.Component.Tests
         }
 
         [Fact]
-        public void ReleaseStepWithAnUnknownTemplateValueFailsAndKeepsTheVersion()
+        public void ReleaseStepWithAnUnknownTemplateValueFailsWithoutCommittingAndKeepsTheVersion()
         {
             using (var folder = new TestFolder())
             {
                 DeploymentValues values = folder.Values("WebVersionNumber=1");
                 DeploymentCatalog catalog = folder.Catalog("1=Pyxis", "2=Phoenix");
                 folder.Write(@"catalog\PyxisToPhoenix\Web\web.config.template", "${NoSuchValue}");
+                folder.Write(@"catalog\PyxisToPhoenix\Web\bin\New.dll", "new");
 
                 Assert.False(folder.Update(values, catalog, DeployableComponent.Web));
 
+                Assert.False(folder.Exists(@"root\bin\New.dll"));
                 Assert.Equal("1", values.GetComponentVersionNumber(DeployableComponent.Web));
             }
         }
