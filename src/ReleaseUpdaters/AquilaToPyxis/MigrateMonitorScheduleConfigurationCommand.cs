@@ -95,9 +95,9 @@ namespace TrackIt.Deployment.Component.ReleaseUpdaters.AquilaToPyxis
 
                 XmlNodeList children = xmlDocument.SelectNodes(XPathToServicesSection + "/*");
 
-                // SelectNodes returns a snapshot list here, so removing a node while looping does
-                // not skip the next one.
-                foreach (XmlNode child in children)
+                // The nodes are copied to a list first, because removing a node while looping over
+                // SelectNodes' lazy list ends the loop at that node.
+                foreach (XmlNode child in children.Cast<XmlNode>().ToList())
                 {
                     if (child.NodeType == XmlNodeType.Element && !validNames.Contains(child.Name))
                     {

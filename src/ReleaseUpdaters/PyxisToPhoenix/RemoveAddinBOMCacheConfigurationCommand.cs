@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Xml;
 using TrackIt.Deployment.Common;
 using TrackIt.Utility.Common.Logging;
@@ -35,9 +36,9 @@ namespace TrackIt.Deployment.Component.ReleaseUpdaters.PyxisToPhoenix
                 // Selects the direct children of the Administration section; an empty result still
                 // loads and saves the file unchanged.
                 XmlNodeList bomSettingsNodes = xmlDocument.SelectNodes(xPathToAdministrationSection + @"/*");
-                // SelectNodes returns a snapshot list here, so removing a node from its parent
-                // during the loop does not skip the next one.
-                foreach (XmlNode node in bomSettingsNodes)
+                // The nodes are copied to a list first, because removing a node from its parent
+                // during a loop over SelectNodes' lazy list ends the loop at that node.
+                foreach (XmlNode node in bomSettingsNodes.Cast<XmlNode>().ToList())
                 {
                     RemoveNodeIfNecessary(node);
                 }
