@@ -94,7 +94,7 @@ namespace TrackIt.Deployment.Component.Tests
         }
 
         [Fact]
-        public void MoveRegistryKeyMovesValuesAndSubkeysAndCountsAMissingKeyAsDone()
+        public void MoveRegistryKeyMovesValuesWithTheirKindAndSubkeysAndCountsAMissingKeyAsDone()
         {
             string name = @"Software\tidc-" + Guid.NewGuid().ToString("N");
             try
@@ -103,6 +103,7 @@ namespace TrackIt.Deployment.Component.Tests
                 using (RegistryKey sub = source.CreateSubKey("Sub"))
                 {
                     source.SetValue("Path", @"C:\x");
+                    source.SetValue("Home", @"%HOME%\x", RegistryValueKind.ExpandString);
                     sub.SetValue("Count", 3);
                 }
 
@@ -114,6 +115,8 @@ namespace TrackIt.Deployment.Component.Tests
                 using (RegistryKey sub = destination.OpenSubKey("Sub"))
                 {
                     Assert.Equal(@"C:\x", destination.GetValue("Path"));
+                    Assert.Equal(RegistryValueKind.ExpandString, destination.GetValueKind("Home"));
+                    Assert.Equal(@"%HOME%\x", destination.GetValue("Home", null, RegistryValueOptions.DoNotExpandEnvironmentNames));
                     Assert.Equal(3, sub.GetValue("Count"));
                 }
 

@@ -106,10 +106,11 @@ namespace TrackIt.Deployment.Component.ReleaseUpdaters.ZeusToHercules
 
 			foreach (var valueName in key.GetValueNames())
 			{
-				var value = key.GetValue(valueName);
+				// Read unexpanded and written with its kind, so an expandable string stays one.
+				var value = key.GetValue(valueName, null, RegistryValueOptions.DoNotExpandEnvironmentNames);
 				Log.Debug("Writing {0}={1} to {2}\\{3}", valueName, value, _destinationRegistryKey, keyPath);
 
-				destinationKey.SetValue(valueName, value);
+				destinationKey.SetValue(valueName, value, key.GetValueKind(valueName));
 			}
 			// Security is applied after the values are written.
 			RegistryUtility.CopyRegistrySecurity(key, destinationKey);
