@@ -75,6 +75,7 @@ namespace TrackIt.Deployment.Component.ReleaseUpdaters.ZeusToHercules
 				CopySubKey(keyToCopy, subKeyName, _destinationKeyName + "\\" + subKeyName);
 			}
 			CopyKeyValues(keyToCopy, _destinationKeyName);
+			keyToCopy.Close();
 			// The source key is deleted only when it has no subkeys left. Any subkey that survives
 			// keeps its parent in place.
 			DeleteSubKey(_sourceKeyName, _sourceRegistryKey);
@@ -95,6 +96,7 @@ namespace TrackIt.Deployment.Component.ReleaseUpdaters.ZeusToHercules
 				CopySubKey(subKeyToCopy, subSubKeyName, subKeyPath + "\\" + subSubKeyName);
 			}
 			CopyKeyValues(subKeyToCopy, subKeyPath);
+			subKeyToCopy.Close();
 			DeleteSubKey(subKeyName, parentKey);
 		}
 
@@ -114,6 +116,7 @@ namespace TrackIt.Deployment.Component.ReleaseUpdaters.ZeusToHercules
 			}
 			// Security is applied after the values are written.
 			RegistryUtility.CopyRegistrySecurity(key, destinationKey);
+			destinationKey.Close();
 		}
 
 		private void DeleteSubKey(string subKeyName, RegistryKey parentKey)
