@@ -30,9 +30,10 @@ namespace TrackIt.Deployment.Component.UtilityUpdateCommands
 			FileInfo targetFile = GetFile(executionDirectory);
 			XDocument doc = XDocument.Load(targetFile.FullName);
 
-			// XPathSelectElement returns null when the path matches nothing, so a missing element
-			// throws here instead of being skipped.
-			return doc.XPathSelectElement(this.XPathToTargetNode).Name == _newName;
+			// XPathSelectElement returns null when the path matches nothing, such as an element
+			// already renamed by an earlier run; the rename is then skipped.
+			XElement element = doc.XPathSelectElement(this.XPathToTargetNode);
+			return element == null || element.Name == _newName;
 		}
 
 		protected override bool ExecuteCore(DeploymentValues deploymentValues, ReleaseUpdateContext releaseUpdateContext, DirectoryInfo executionDirectory)

@@ -110,13 +110,16 @@ namespace TrackIt.Deployment.Component.Tests
         }
 
         [Fact]
-        public void RenameElementRenamesTheElement()
+        public void RenameElementRenamesTheElementAndSkipsARunAfterTheRename()
         {
             using (var folder = NewFolder())
             {
-                Assert.True(Run(folder, new RenameElementCommand(DeployableComponent.Server, UpdateExecutionContext.PrepareUpdate, ConfigFile, Mail + "/server", "smtpServer")));
+                var command = new RenameElementCommand(DeployableComponent.Server, UpdateExecutionContext.PrepareUpdate, ConfigFile, Mail + "/server", "smtpServer");
+                Assert.True(Run(folder, command));
                 Assert.Equal(1, Select(folder, Mail + "/smtpServer[@port='25']").Count);
                 Assert.Equal(0, Select(folder, Mail + "/server").Count);
+
+                Assert.True(Run(folder, command));
             }
         }
 
