@@ -763,7 +763,7 @@ namespace TrackIt.Deployment.Component.ReleaseUpdaters.ThurstonToCarina
                 {
                     XmlSerializer classSerializer = CreateSerializer(type);
 
-                    Encoding encoding = Encoding.Default;
+                    Encoding encoding = Encoding.UTF8;
                     // The inner XML is wrapped in a root named after the type, because
                     // XmlSerializer expects the type name as root when no XmlRoot is declared.
                     // Example: a directory element becomes <DirectoryServer>...</DirectoryServer>.
