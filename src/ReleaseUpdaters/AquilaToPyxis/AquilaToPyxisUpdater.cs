@@ -67,7 +67,7 @@ namespace TrackIt.Deployment.Component.ReleaseUpdaters.AquilaToPyxis
                     UpdateExecutionContext.PrepareUpdate,
                     reportingConfigFile,
                     @"configuration/rampComponent/section[@name='reports']/section[@name='Quariza.TrackIt.Application.TechnicianClient.AddIn.Inventory.InventoryModule']",
-                    @"configuration/rampComponent/section[@name='reports']/section[@name='Quariza.TrackIt.Application.TechnicianClient.AddIn.Inventory.InventoryModule']/add[@key=""IN_PotentiallyInvalidAssets""]",
+                    @"configuration/rampComponent/section[@name='reports']/section[@name='Quariza.TrackIt.Application.TechnicianClient.AddIn.Inventory.InventoryModule']/IN_PotentiallyInvalidAssets",
                     @"<IN_PotentiallyInvalidAssets filename=""IN_PotentiallyInvalidAssets.rpt"" reportTitle=""RPT_Potentially Invalid Assets"" reportType=""Standard"" reportSource=""System"" securityEnabled=""true"" isLocalizable=""True"" supportsGridFilter=""false"" usesColumnMapping=""false"" />"));
 
             //Lotus

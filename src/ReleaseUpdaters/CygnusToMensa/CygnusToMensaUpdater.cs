@@ -62,7 +62,7 @@ namespace TrackIt.Deployment.Component.ReleaseUpdaters.CygnusToMensa
                 UpdateExecutionContext.PrepareUpdate,
                 serviceManagementRampConfigFile,
                 "/configuration/rampComponent/section[@name='PlugIns']",
-                @"/configuration/rampComponent/section[@name='PlugIns']/add[@key=""EnablePlugInRequestSupport""]",
+                @"/configuration/rampComponent/section[@name='PlugIns']/EnablePlugInRequestSupport",
                 @"<EnablePlugInRequestSupport>true</EnablePlugInRequestSupport>"));
 
             // Appends the Solutions column schema only if the grid does not already have one.

@@ -105,7 +105,7 @@ namespace TrackIt.Deployment.Component.ReleaseUpdaters.MensaToVolans
             // These items were left out of 11.3, so they were added back into 11.4 service releases
             ComponentUpdateCommands.Add(new UtilityUpdateCommands.AppendChildCommand(DeployableComponent.TrackItTechnicianWeb, UpdateExecutionContext.PrepareUpdate, @"Track-It! Services\ConfigurationData\Quariza.TrackIt.Business.Reporting.xml",
                 @"configuration/rampComponent/section[@name='reports']/section[@name='Quariza.TrackIt.Application.TechnicianClient.AddIn.Inventory.InventoryModule']",
-                @"configuration/rampComponent/section[@name='reports']/section[@name='Quariza.TrackIt.Application.TechnicianClient.AddIn.Inventory.InventoryModule']/add[@key=""IN_RetiredAssets""]",
+                @"configuration/rampComponent/section[@name='reports']/section[@name='Quariza.TrackIt.Application.TechnicianClient.AddIn.Inventory.InventoryModule']/IN_RetiredAssets",
                 @"<IN_RetiredAssets filename=""IN_RetiredAssets.rpt"" reportTitle=""RPT_Retired Assets"" reportType=""Standard"" reportSource=""System"" securityEnabled=""true"" isLocalizable=""True"" supportsGridFilter=""false"" usesColumnMapping=""false"" />"));
             // Replaces the whole work order preview field list, so any local edits to it are
             // overwritten; PUBLIC and PRIVATE lead the list, as the section names do in the lists

@@ -93,11 +93,11 @@ namespace TrackIt.Deployment.Component.ReleaseUpdaters.PhoenixToCygnus
 
             //366619 - Add the new Windows 7 Workstations not ready report to the Inventory Module
             string xPathToReportsSection = @"configuration/rampComponent/section[@name='reports']/section[@name='Quariza.TrackIt.Application.TechnicianClient.AddIn.Inventory.InventoryModule']";
-            // This XPath finds the add element keyed IN_WSnotforWin7 in the reports section above,
-            // so the command can tell whether the report is already registered.
-            string xPathToNewReportAddElement = @"configuration/rampComponent/section[@name='reports']/section[@name='Quariza.TrackIt.Application.TechnicianClient.AddIn.Inventory.InventoryModule']/add[@key=""IN_WSnotforWin7""]";
-            // The report element itself; its name matches the key checked by the XPath above and
-            // the .rpt file name.
+            // This XPath finds the IN_WSnotforWin7 element in the reports section above, so the
+            // command can tell whether the report is already registered.
+            string xPathToNewReportAddElement = @"configuration/rampComponent/section[@name='reports']/section[@name='Quariza.TrackIt.Application.TechnicianClient.AddIn.Inventory.InventoryModule']/IN_WSnotforWin7";
+            // The report element itself; its name matches the element checked by the XPath above
+            // and the .rpt file name.
             string appendXml = @"<IN_WSnotforWin7 filename=""IN_WSnotforWin7.rpt"" reportTitle=""RPT_Workstations Not Ready for Windows 7"" reportType=""Standard"" reportSource=""System"" securityEnabled=""true"" isLocalizable=""True"" supportsGridFilter=""false"" usesColumnMapping=""false"" />";
             // Takes the parent section path, the existence-check path and the XML fragment to
             // append, in that order.
