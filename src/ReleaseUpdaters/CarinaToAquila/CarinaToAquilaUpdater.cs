@@ -28,11 +28,11 @@ namespace TrackIt.Deployment.Component.ReleaseUpdaters.CarinaToAquila
             // Adds the AssetMonitor section with a 15-minute cycle in the older monitoringCycle
             // format. MigrateMonitorScheduleConfigurationCommand later reads this format when it
             // moves the schedule.
-            AppendChildCommand assetChildCommand2 = new AppendChildCommand( DeployableComponent.ServiceManagement, UpdateExecutionContext.PrepareUpdate,
+            AppendChildCommand assetMonitorSectionCommand = new AppendChildCommand( DeployableComponent.ServiceManagement, UpdateExecutionContext.PrepareUpdate,
                 @"Track-It! Services\ConfigurationData\Quariza.TrackIt.Business.Inventory.xml", "/configuration/rampComponent",
                 "/configuration/rampComponent/section[@name='AssetMonitor']", "<section name=\"AssetMonitor\"><monitoringCycle enable=\"true\" sleepMinutes=\"15\" sleepDescription=\"Number of minutes to wait before another processing cycle is started\"/><cleanUpDeletedAssets deleteBatchSize=\"10000\" deleteBatchSizeDescription=\"Maximum number of rows to delete in one batch. Reduce if getting timed out.\" deleteAuditsBatchSize=\"50\" deleteAuditsBatchSizeDescription=\"Maximum number of rows to delete from WORKSTATION_AUDIT_HISTORY in one batch. NOTE. Delete cascades to WORKSTATION_COMPONENTS and WORKSTATION_FILE_CAPTURES.\"  /></section>" );
 
-            ComponentUpdateCommands.Add( assetChildCommand2 );
+            ComponentUpdateCommands.Add( assetMonitorSectionCommand );
 
             UpdateAttributeCommand updateAttributeCommand = new UpdateAttributeCommand( DeployableComponent.ServiceManagement, UpdateExecutionContext.PrepareUpdate,
                 @"Track-It! Services\ConfigurationData\Quariza.TrackIt.Application.TechnicianClient.PreviewPane.xml", "/configuration/rampComponent/section[@name='inventory']/section[@name='assetPreview']/section[@name='previewData']/query4/@sql",
@@ -43,11 +43,11 @@ namespace TrackIt.Deployment.Component.ReleaseUpdaters.CarinaToAquila
             ComponentUpdateCommands.Add(new FixDirectoryImporterMappingsCommand());
 
             // The {0} placeholder stays in the stored text and is filled in at run time.
-            UpdateElementTextCommand darilText = new UpdateElementTextCommand( DeployableComponent.ServiceManagement, UpdateExecutionContext.PrepareUpdate,
+            UpdateElementTextCommand evaluationGuideText = new UpdateElementTextCommand( DeployableComponent.ServiceManagement, UpdateExecutionContext.PrepareUpdate,
                 @"Track-It! Services\ConfigurationData\Quariza.TrackIt.Application.TechnicianClient.AddIn.xml", "/configuration/addIns/section[@name='Administration']/EvaluationGuideAndKeyFeaturesURL",
                 "http://www.vendor-support.example/support/updates.asp?product=2&content=Documentation&version=9&Offering=2&Lang={0}" );
 
-            ComponentUpdateCommands.Add( darilText );
+            ComponentUpdateCommands.Add( evaluationGuideText );
 
             UpdateElementTextCommand adminGuideText = new UpdateElementTextCommand( DeployableComponent.ServiceManagement, UpdateExecutionContext.PrepareUpdate,
                 @"Track-It! Services\ConfigurationData\Quariza.TrackIt.Application.TechnicianClient.AddIn.xml", "/configuration/addIns/section[@name='Administration']/AdminGuideURL",
@@ -76,10 +76,10 @@ namespace TrackIt.Deployment.Component.ReleaseUpdaters.CarinaToAquila
             ComponentUpdateCommands.Add( new DeleteDataEncrypterDLLFilesCommand( DeployableComponent.WebEngine ) );
 
             // The barcode connection user is TrackItApp followed by the environment suffix.
-            string environment = "TrackItApp" + deploymentValues.EnvironmentSuffix;
+            string barcodeUser = "TrackItApp" + deploymentValues.EnvironmentSuffix;
 
             UpdateAttributeCommand barcodeCommand = new UpdateAttributeCommand( DeployableComponent.ServiceManagement, UpdateExecutionContext.PrepareUpdate,
-                @"Track-It! Services\ConfigurationData\" + "Quariza.TrackIt.Core.DataAccess.xml", "/configuration/rampComponent/section[@name='DatabaseConnections']/Barcode/@user", environment );
+                @"Track-It! Services\ConfigurationData\" + "Quariza.TrackIt.Core.DataAccess.xml", "/configuration/rampComponent/section[@name='DatabaseConnections']/Barcode/@user", barcodeUser );
 
             ComponentUpdateCommands.Add( barcodeCommand );
             #endregion 41216 - Remove key conflicts

@@ -67,12 +67,12 @@ namespace TrackIt.Deployment.Component.ReleaseUpdaters.CarinaToAquila
             
             try
             {
-                FileInfo userFunctionFile = new FileInfo(Path.Combine(configPath, ConfigFileName));
+                FileInfo configFile = new FileInfo(Path.Combine(configPath, ConfigFileName));
                 // The union covers both the user and technician field sections of every LDAP
                 // location. The predicate selects only attributes not already "False", so running
                 // it again changes nothing.
                 string userConfigXPath = String.Format("/configuration/rampComponent/section[@name='DirectoryLocation']/section[@name='location'][directoryType='LDAP']/section[@name='UserFields']/sid[@externalName='objectSid'][@isMappingEnabled!='{0}']/@isMappingEnabled | /configuration/rampComponent/section[@name='DirectoryLocation']/section[@name='location'][directoryType='LDAP']/section[@name='TechnicianFields']/sid[@externalName='objectSid'][@isMappingEnabled!='{0}']/@isMappingEnabled", Boolean.FalseString);
-                XmlUtility.UpdateAttributes(userFunctionFile, userConfigXPath, Boolean.FalseString);
+                XmlUtility.UpdateAttributes(configFile, userConfigXPath, Boolean.FalseString);
             }
             catch (Exception ex)
             {
@@ -84,11 +84,11 @@ namespace TrackIt.Deployment.Component.ReleaseUpdaters.CarinaToAquila
             // updated.
             try
             {
-                FileInfo templateFunctionFile = new FileInfo(Path.Combine(configPath, DefaultConfigFileName));
+                FileInfo templateFile = new FileInfo(Path.Combine(configPath, DefaultConfigFileName));
                 // The template is keyed by directory type under Mapping rather than by location,
                 // so it needs its own path to reach the same sid attributes.
                 string templateConfigXPath = String.Format("/configuration/rampComponent/section[@name='Mapping']/section[@name='LDAP']/section[@name='UserFields']/sid[@externalName='objectSid'][@isMappingEnabled!='{0}']/@isMappingEnabled | /configuration/rampComponent/section[@name='Mapping']/section[@name='LDAP']/section[@name='TechnicianFields']/sid[@externalName='objectSid'][@isMappingEnabled!='{0}']/@isMappingEnabled", Boolean.FalseString);
-                XmlUtility.UpdateAttributes(templateFunctionFile, templateConfigXPath, Boolean.FalseString);
+                XmlUtility.UpdateAttributes(templateFile, templateConfigXPath, Boolean.FalseString);
             }
             catch (Exception ex)
             {

@@ -80,8 +80,8 @@ namespace TrackIt.Deployment.Component.ReleaseUpdaters.PyxisToPhoenix
         /// </summary>
         private static XmlDocument GetXmlDocument(DirectoryInfo executionDirectory, string configFileName)
         {
-            string executionModeDirectory = Path.Combine(executionDirectory.FullName, ConfigLocation);
-            string configFilePath = Path.Combine(executionModeDirectory, configFileName);
+            string configDirectory = Path.Combine(executionDirectory.FullName, ConfigLocation);
+            string configFilePath = Path.Combine(configDirectory, configFileName);
 
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.Load(configFilePath);
@@ -91,8 +91,8 @@ namespace TrackIt.Deployment.Component.ReleaseUpdaters.PyxisToPhoenix
 
         private static void SaveXmlDocument(XmlDocument xmlDocument, DirectoryInfo executionDirectory, string configFileName)
         {
-            string executionModeDirectory = Path.Combine(executionDirectory.FullName, ConfigLocation);
-            string configFilePath = Path.Combine(executionModeDirectory, configFileName);
+            string configDirectory = Path.Combine(executionDirectory.FullName, ConfigLocation);
+            string configFilePath = Path.Combine(configDirectory, configFileName);
 
             xmlDocument.Save(configFilePath);
         }

@@ -457,7 +457,7 @@ namespace TrackIt.Deployment.Component.ReleaseUpdaters.ThurstonToCarina
 
         private void SaveImportItems(XmlNode node, DirectoryLocation directoryLocation, string itemType, string nodeName)
         {
-            XmlNode userNode = AppendNodeWithAttribute(node, SectionElementName, nodeName);
+            XmlNode itemsNode = AppendNodeWithAttribute(node, SectionElementName, nodeName);
 
             int counter = 0;
             foreach (ImportItem importItem in directoryLocation.ImportItems)
@@ -466,7 +466,7 @@ namespace TrackIt.Deployment.Component.ReleaseUpdaters.ThurstonToCarina
                 {
                     // The counter advances only for items of this type, so each section numbers
                     // its elements item0, item1, ... without gaps.
-                    XmlNode itemNode = AppendNode(userNode, String.Format("item{0}", counter++));
+                    XmlNode itemNode = AppendNode(itemsNode, String.Format("item{0}", counter++));
 
                     AppendAttribute(itemNode, "objectClass", importItem.ObjectClass);
                     AppendAttribute(itemNode, "itemPath", importItem.Path);

@@ -74,9 +74,9 @@ namespace TrackIt.Deployment.Component.ReleaseUpdaters.ZeusToHercules
         }
 
         private string[] GetFiles(
-            DirectoryInfo executionDirectory, string path, string pattern)
+            DirectoryInfo baseDirectory, string path, string pattern)
         {
-            var configPath = Path.Combine(executionDirectory.FullName, path);
+            var configPath = Path.Combine(baseDirectory.FullName, path);
             if (!Directory.Exists(configPath))
                 return new string[0];
 
