@@ -109,7 +109,7 @@ namespace TrackIt.Deployment.Component.ReleaseUpdaters.AquilaToPyxis
             }
             catch (Exception ex)
             {
-                Log.Error(ex, "Error removing configuraion of unknown monitors in {0}!", new object[] { ServiceManagementConfigurationFileName });
+                Log.Error(ex, "Error removing configuraion of unknown monitors in {0}!", ServiceManagementConfigurationFileName);
                 returnValue = false;
             }
 
@@ -160,7 +160,7 @@ namespace TrackIt.Deployment.Component.ReleaseUpdaters.AquilaToPyxis
             }
             catch (Exception ex)
             {
-                Log.Error(ex, "Error inserting comments in {0}!", new object[] { ServiceManagementConfigurationFileName });
+                Log.Error(ex, "Error inserting comments in {0}!", ServiceManagementConfigurationFileName);
                 returnValue = false;
             }
 
@@ -467,7 +467,7 @@ namespace TrackIt.Deployment.Component.ReleaseUpdaters.AquilaToPyxis
             }
             catch (Exception ex)
             {
-                Log.Error(ex, "Error migrating {0} schedule configuration!", new object[] { oldMonitorName });
+                Log.Error(ex, "Error migrating {0} schedule configuration!", oldMonitorName);
                 returnValue = false;
             }
 
@@ -491,7 +491,7 @@ namespace TrackIt.Deployment.Component.ReleaseUpdaters.AquilaToPyxis
             XmlElement element = (XmlElement)doc.SelectSingleNode(xpath);
 
             element.SetAttribute("enable", isEnabled.ToString().ToLower());
-            element.SetAttribute("scheduleType", scheduleType.ToString());
+            element.SetAttribute("scheduleType", scheduleType);
             // TimeSpan.ToString gives [d.]hh:mm:ss, for example 1.02:00:00, which fits the
             // DD.HH:MM:SS format in the description section.
             element.SetAttribute("sleepInterval", interval.ToString());
