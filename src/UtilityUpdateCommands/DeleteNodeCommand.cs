@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using TrackIt.Deployment.Common;
 using TrackIt.Deployment.Common.ReleaseComponents;
@@ -28,15 +27,14 @@ namespace TrackIt.Deployment.Component.UtilityUpdateCommands
 
 		protected override void LogCommandParameters()
 		{
-			Utility.Common.Logging.Log.Info(ValueUtility.GetValuesAsCSVString(RelativePathToFile, XPathToTargetNode));
+			Log.Info(ValueUtility.GetValuesAsCSVString(RelativePathToFile, XPathToTargetNode));
 		}
 
 		protected override bool SkipExecutionCore(DeploymentValues deploymentValues, ReleaseUpdateContext releaseUpdateContext, DirectoryInfo executionDirectory)
 		{
 			FileInfo targetFile = GetFile(executionDirectory);
 			// Skip when the node is already absent, so deleting twice never reaches DeleteNode.
-			Boolean result = !XmlUtility.IsDefined(targetFile, this.XPathToTargetNode);
-			return result;
+			return !XmlUtility.IsDefined(targetFile, this.XPathToTargetNode);
 		}
 	}
 }

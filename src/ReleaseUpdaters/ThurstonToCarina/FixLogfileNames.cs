@@ -22,7 +22,7 @@ namespace TrackIt.Deployment.Component.ReleaseUpdaters.ThurstonToCarina
         {
         }
 
-        protected override bool SkipExecution(TrackIt.Deployment.Common.DeploymentValues deploymentValues, ReleaseUpdateContext releaseUpdateContext, System.IO.DirectoryInfo executionDirectory)
+        protected override bool SkipExecution(DeploymentValues deploymentValues, ReleaseUpdateContext releaseUpdateContext, DirectoryInfo executionDirectory)
         {
             return false;
         }
@@ -31,7 +31,7 @@ namespace TrackIt.Deployment.Component.ReleaseUpdaters.ThurstonToCarina
         /// Each file is updated in its own try block, so a failure on one file is logged as a
         /// warning and does not stop the next; the command always reports success.
         /// </summary>
-        protected override bool ExecuteCore(TrackIt.Deployment.Common.DeploymentValues deploymentValues, ReleaseUpdateContext releaseUpdateContext, System.IO.DirectoryInfo executionDirectory)
+        protected override bool ExecuteCore(DeploymentValues deploymentValues, ReleaseUpdateContext releaseUpdateContext, DirectoryInfo executionDirectory)
         {
 
             // Server and web add-on files are handled by separate branches, so one instance only
